@@ -1,0 +1,5 @@
+/// <summary>
+/// Minimap label of a city or pad; it follows its target as UnitHUD does.
+/// </summary>
+public class MinimapHud : UnitHUD {
+}
