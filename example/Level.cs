@@ -105,7 +105,7 @@ public static class Level {
 		pad("Factory", 0f, LandingPlatform.platformTypeEnum.FACTORY).uiInfoPrefab = info;
 		pad("Home", -31f, LandingPlatform.platformTypeEnum.HOME);
 		city("CityA", 31f);
-		city("CityB", 91f);
+		city("CityB", 111f);
 		for(int i = 0; i < 3; i++)
 			ball(make("Pine", surface(35f + 2f * i)), 0.5f);
 

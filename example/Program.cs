@@ -8,28 +8,36 @@ using System.Linq;
 using UnityEngine;
 
 public static class Program {
+	static int frames = 0;
+
 	public static void Main() {
 		Level.Load();
-		int frames = 0;
 		string line;
-		while((line = Console.ReadLine()) != null) {
-			string[] words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
-			if(words.Length != 2)
-				continue;
-			string[] keys = words[0] == "-" ? new string[0] : words[0].Split('+');
-			int count = (int)Math.Round(float.Parse(words[1], CultureInfo.InvariantCulture) / Time.deltaTime);
-			for(int i = 0; i < count; i++, frames++)
-				Engine.Frame(keys);
-			Console.WriteLine(status(frames * Time.deltaTime));
-		}
+		while((line = Console.ReadLine()) != null)
+			if(play(line))
+				Console.WriteLine(status());
 	}
 
-	static string status(float time) {
+	/// <summary>
+	/// Runs the frames of one line of a key script; false for a line of another form.
+	/// </summary>
+	public static bool play(string line) {
+		string[] words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+		if(words.Length != 2)
+			return false;
+		string[] keys = words[0] == "-" ? new string[0] : words[0].Split('+');
+		int count = (int)Math.Round(float.Parse(words[1], CultureInfo.InvariantCulture) / Time.deltaTime);
+		for(int i = 0; i < count; i++, frames++)
+			Engine.Frame(keys);
+		return true;
+	}
+
+	static string status() {
 		GameManager gm = GameManager.Instance;
 		Lander l = Lander.Instance;
 		string s = string.Format(CultureInfo.InvariantCulture,
 			"t={0:F2} {1} lander={2} {3} fuel={4:F1} rocket={5:F1} food={6:F1} money={7:F1} cities={8}",
-			time, gm.gameOver ? "game-over" : gm.InGame ? "play" : "intro", l.transform.position,
+			frames * Time.deltaTime, gm.gameOver ? "game-over" : gm.InGame ? "play" : "intro", l.transform.position,
 			l.GetComponent<GravityBody>().isGrounded ? "grounded" : "flying",
 			l.curFuel, l.curRocketFuel, l.curFood, l.money, l.CitiesRemaining);
 		foreach(GameObject g in Engine.objects.ToList()) {
