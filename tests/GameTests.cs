@@ -6,7 +6,7 @@ using Xunit;
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 // Each job through the level as the start builds it, with keys.
-public class JobTests {
+public static class Game {
 	public static void play(params string[] lines) {
 		foreach(string line in lines)
 			Program.play(line);
@@ -17,7 +17,9 @@ public class JobTests {
 		Level.Load();
 		play("space 0.1", "- 1");
 	}
+}
 
+public class JobTests {
 	static readonly string[] toCityA = { "up 1", "up+right 0.5", "up 1", "left 0.5", "- 7" };
 
 	static CityHandler city(string name) {
@@ -28,10 +30,10 @@ public class JobTests {
 	[Fact]
 	public void SpaceStartsPlay() {
 		Level.Load();
-		play("- 1");
+		Game.play("- 1");
 		Assert.False(GameManager.Instance.InGame);
 		Assert.False(Lander.Instance.gameObject.activeSelf);
-		play("space 0.1");
+		Game.play("space 0.1");
 		Assert.True(GameManager.Instance.InGame);
 		Assert.True(Lander.Instance.gameObject.activeSelf);
 		Assert.False(GameManager.Instance.introLabel.activeSelf);
@@ -39,12 +41,12 @@ public class JobTests {
 
 	[Fact]
 	public void UpBurnsFuelAndLiftsTheLanderThatComesBackToRest() {
-		start();
+		Game.start();
 		float ground = Lander.Instance.transform.position.y;
-		play("up 1");
+		Game.play("up 1");
 		Assert.True(Lander.Instance.transform.position.y > ground + 2f);
 		Assert.Equal(90f, Lander.Instance.curFuel, 0);
-		play("- 5");
+		Game.play("- 5");
 		Assert.Equal(ground, Lander.Instance.transform.position.y, 1);
 		Assert.True(Lander.Instance.GetComponent<GravityBody>().isGrounded);
 	}
@@ -52,17 +54,17 @@ public class JobTests {
 	[Fact]
 	public void FactoryLoadsFoodUpToCapacity() {
 		Level.Load();
-		play("space 0.1");
+		Game.play("space 0.1");
 		Assert.InRange(Lander.Instance.curFood, 1f, 50f);
-		play("- 1");
+		Game.play("- 1");
 		Assert.Equal(Lander.Instance.maxFood, Lander.Instance.curFood);
 	}
 
 	[Fact]
 	public void CitySellsFoodForMoney() {
-		start();
+		Game.start();
 		float money = Lander.Instance.money;
-		play(toCityA);
+		Game.play(toCityA);
 		Assert.True(GameObject.Find("CityA").GetComponent<LandingPlatform>().isLoading);
 		Assert.True(Lander.Instance.curFood <= 3f);
 		Assert.True(Lander.Instance.money > money + 95f);
@@ -70,10 +72,10 @@ public class JobTests {
 
 	[Fact]
 	public void HomeRefuels() {
-		start();
-		play("up 1", "up+left 0.5", "up 1", "right 0.5");
+		Game.start();
+		Game.play("up 1", "up+left 0.5", "up 1", "right 0.5");
 		Assert.True(Lander.Instance.curFuel < Lander.Instance.maxFuel);
-		play("- 7");
+		Game.play("- 7");
 		Assert.True(GameObject.Find("Home").GetComponent<LandingPlatform>().isLoading);
 		Assert.Equal(Lander.Instance.maxFuel, Lander.Instance.curFuel);
 	}
@@ -82,52 +84,52 @@ public class JobTests {
 	public void CityGrowsWhileFedAndShrinksAndShowsItsLabelWhenStarved() {
 		Level.Load();
 		CityHandler c = city("CityA");
-		play("- 10");
+		Game.play("- 10");
 		Assert.True(c.getPopulation() > 11f);
 		Assert.Equal("POPULATION: 11M", c.statusUIElement.transform.FindChild("PopulationLabel").GetComponent<UILabel>().text);
 		Assert.False(c.myLabel.activeSelf);
-		play("- 300");
+		Game.play("- 300");
 		float starved = c.getPopulation();
 		Assert.True(c.myLabel.activeSelf);
-		play("- 10");
+		Game.play("- 10");
 		Assert.True(c.getPopulation() < starved);
 	}
 
 	[Fact]
 	public void MissileWrecksTheCityItLandsOnAndControlReturns() {
-		start();
-		play(toCityA);
-		play("right 1", "space 0.1");
+		Game.start();
+		Game.play(toCityA);
+		Game.play("right 1", "space 0.1");
 		Assert.Equal("Missile", Lander.Instance.trackingCamera.currentTarget.name);
-		play("- 4");
+		Game.play("- 4");
 		Assert.Null(city("CityA"));
 		Assert.NotNull(city("CityB"));
 		Assert.Null(GameObject.Find("Pine"));
 		Assert.NotNull(GameObject.Find("Smoke(Clone)"));
 		Assert.Equal(1, Lander.Instance.CitiesRemaining);
-		play("- 8");
+		Game.play("- 8");
 		Assert.Equal("Lander", Lander.Instance.trackingCamera.currentTarget.name);
 		float fuel = Lander.Instance.curFuel;
-		play("up 0.5");
+		Game.play("up 0.5");
 		Assert.True(Lander.Instance.curFuel < fuel);
 	}
 
 	[Fact]
 	public void LastCityGoneShowsVictoryAndSpaceAfterTheWaitBuildsTheLevelAgain() {
-		start();
+		Game.start();
 		GameManager first = GameManager.Instance;
 		city("CityA").destroyCity();
 		city("CityB").destroyCity();
-		play("- 2");
+		Game.play("- 2");
 		Assert.True(first.gameOver);
 		Assert.True(first.victoryLabel.activeSelf);
 		Assert.False(Lander.Instance.gameObject.activeSelf);
-		play("space 0.1", "- 1");
+		Game.play("space 0.1", "- 1");
 		Assert.Same(first, GameManager.Instance);
-		play("- 3", "space 0.1");
+		Game.play("- 3", "space 0.1");
 		Assert.NotSame(first, GameManager.Instance);
 		Assert.False(GameManager.Instance.InGame);
-		play("- 0.1");
+		Game.play("- 0.1");
 		Assert.Equal(2, Lander.Instance.CitiesRemaining);
 	}
 }
@@ -138,14 +140,14 @@ public class RuleTests {
 	public void CityCapsFoodAndFloorsPopulation() {
 		Level.Load();
 		CityHandler c = GameObject.Find("CityA").GetComponent<CityHandler>();
-		JobTests.play("- 0.1");
+		Game.play("- 0.1");
 		Assert.True(c.addFood(900f));
 		Assert.False(c.addFood(300f));
-		JobTests.play("- 0.1");
+		Game.play("- 0.1");
 		Assert.Equal(1f, c.statusUIElement.GetComponent<UISlider>().sliderValue, 2);
 		c.killPopulation(1000f);
 		Assert.Equal(0f, c.getPopulation());
-		JobTests.play("- 0.1");
+		Game.play("- 0.1");
 		Assert.True(c.myLabel.activeSelf);
 	}
 
@@ -153,7 +155,7 @@ public class RuleTests {
 	public void FactoryGivesBackWhatTheLanderHasNoRoomFor() {
 		Level.Load();
 		LandingPlatform factory = GameObject.Find("Factory").GetComponent<LandingPlatform>();
-		JobTests.play("- 0.1");
+		Game.play("- 0.1");
 		factory.curFood = 100f;
 		factory.isLoading = true;
 		Lander.Instance.curFood = Lander.Instance.maxFood - 1f;
@@ -164,11 +166,11 @@ public class RuleTests {
 
 	[Fact]
 	public void NoFuelNoThrustAndNoRocketFuelNoLaunch() {
-		JobTests.start();
+		Game.start();
 		float ground = Lander.Instance.transform.position.y;
 		Lander.Instance.curFuel = 0f;
 		Lander.Instance.curRocketFuel = 0f;
-		JobTests.play("up 1", "space 0.1");
+		Game.play("up 1", "space 0.1");
 		Assert.Equal(ground, Lander.Instance.transform.position.y, 2);
 		Assert.False(Lander.Instance.mainThruster.particleEmitter.emit);
 		Assert.False(Lander.Instance.isDetonating);
@@ -177,7 +179,7 @@ public class RuleTests {
 
 	[Fact]
 	public void MissileIgnoresTheLanderItLeavesAndDetonatesOnItsNextTouch() {
-		JobTests.start();
+		Game.start();
 		ICBMCollider missile = Lander.Instance.rocketCollider;
 		Collision lander = new Collision { gameObject = Lander.Instance.gameObject };
 		missile.OnCollisionEnter(lander);
@@ -191,17 +193,17 @@ public class RuleTests {
 
 	[Fact]
 	public void RepulsorPushesAwayAndGroundedBodyFeelsNoPull() {
-		JobTests.start();
+		Game.start();
 		GravityBody body = Lander.Instance.GetComponent<GravityBody>();
-		JobTests.play("up 0.5", "- 0.1");
+		Game.play("up 0.5", "- 0.1");
 		Lander.Instance.rigidbody.velocity = Vector3.zero;
 		float height = Lander.Instance.transform.position.y;
 		body.isGrounded = true;
-		JobTests.play("- 1");
+		Game.play("- 1");
 		Assert.Equal(height, Lander.Instance.transform.position.y, 3);
 		body.isGrounded = false;
 		GameObject.Find("Ground").GetComponent<GravityAttractor>().isRepulsor = true;
-		JobTests.play("- 1");
+		Game.play("- 1");
 		Assert.True(Lander.Instance.transform.position.y > height + 1f);
 	}
 
@@ -214,7 +216,7 @@ public class RuleTests {
 		c.destroyCity();
 		Assert.True(parts[0].GetComponent<TimedDestruction>().isRunning);
 		Assert.False(parts[1].GetComponent<TimedDestruction>().isRunning);
-		JobTests.play("- 3");
+		Game.play("- 3");
 		Assert.NotNull(GameObject.Find("CityA"));
 	}
 }
