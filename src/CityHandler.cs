@@ -74,16 +74,15 @@ public class CityHandler : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Food is capped at maxFood and anything above the cap is lost. For example, 1900 + 300 stores
-	/// 2000 and returns false.
+	/// Food that would take the store past maxFood is refused and not stored. For example, 1900 +
+	/// 300 keeps 1900 and returns false.
 	/// </summary>
 	public bool addFood(float amt){
-		curFood += amt;
-		if(curFood > maxFood){
-			curFood = maxFood;
+		if(curFood + amt > maxFood){
 			return false;
 		}
 
+		curFood += amt;
 		return true;
 	}
 	// Use this for initialization

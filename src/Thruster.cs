@@ -34,7 +34,7 @@ public class Thruster : MonoBehaviour {
                 // only skips the step and stays active.
                 if(Lander.Instance.rocketCollider.detonating)
                 {
-                    isActive = false;
+                    stopThruster();
                     return;
                 } 
                 float usedFuel = Lander.Instance.fuelPerSecond * Time.fixedDeltaTime;
