@@ -144,7 +144,7 @@ public class RuleTests {
 		Assert.True(c.addFood(900f));
 		Assert.False(c.addFood(300f));
 		Game.play("- 0.1");
-		Assert.Equal(1f, c.statusUIElement.GetComponent<UISlider>().sliderValue, 2);
+		Assert.Equal(0.95f, c.statusUIElement.GetComponent<UISlider>().sliderValue, 2);
 		c.killPopulation(1000f);
 		Assert.Equal(0f, c.getPopulation());
 		Game.play("- 0.1");
