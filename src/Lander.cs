@@ -98,7 +98,6 @@ public class Lander : MonoBehaviour {
 	/// </summary>
 	public void stopUsingMissile(){
 		isDetonating = false;
-		rocketThruster.stopThruster();
 		trackingCamera.currentTarget = gameObject;
 		rocketCollider.rigidbody.isKinematic = true;
 		rocketCollider.rigidbody.velocity = Vector3.zero;
