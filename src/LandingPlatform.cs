@@ -26,7 +26,7 @@ public class LandingPlatform : MonoBehaviour {
 	private GameObject minimapLabel;
     void Start()
     {
-        this.gameObject.layer = 12;
+        this.gameObject.layer = (int)Layers.PLANET_LEVEL_SURFACE;
         if (uiInfoPrefab != null)
         {  
             // slider is assigned only when uiInfoPrefab is set. Update writes slider.sliderValue
