@@ -89,8 +89,6 @@ public class CityHandler : MonoBehaviour {
 	void Start () {
 		minimapCamera = GameObject.Find("MinimapCamera").GetComponent<Camera>();
 
-		UICamera cam = UICamera.FindCameraForLayer(labelPrefab.layer);
-
 		myLabel = (GameObject)Instantiate(labelPrefab);
 		
 
@@ -178,8 +176,7 @@ public class CityHandler : MonoBehaviour {
 		curPop +=  popIncThisFrame;
 
 		// The cast truncates, so 10.9 shows as 10M.
-		int a = (int) curPop;
-		populationLabel.text="POPULATION: " + a  + "M";
+		populationLabel.text="POPULATION: " + (int) curPop + "M";
 	}
 
 
@@ -191,11 +188,11 @@ public class CityHandler : MonoBehaviour {
 		UICamera cam = UICamera.FindCameraForLayer(prefab.layer);
 		if (cam != null)
 		{
-			GameObject parentElement = ((Component)cam).gameObject;
+			GameObject parentElement = cam.gameObject;
 			// If an anchor is found instead, we should use it as the parent instead of the camera
 			UIAnchor anc = parentElement.GetComponent<UIAnchor>();
 			if (anc != null)
-				parentElement = ((Component)anc).gameObject;
+				parentElement = anc.gameObject;
 			GameObject o = (GameObject)Instantiate(prefab);
 			
 			Transform t = o.transform;

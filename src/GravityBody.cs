@@ -90,7 +90,6 @@ public class GravityBody : MonoBehaviour {
             gravityUp *= -1.0f;
         }
 
-        Vector3 distanceDiff = (this.transform.position - attractor.transform.position);
         // Dividing by sqrMagnitude makes the force mass / distance. Example: distance 10, mass 100
         // gives a push of length 10.
         Vector3 push = gravityUp/gravityUp.sqrMagnitude * attractor.rigidbody.mass;
@@ -104,7 +103,6 @@ public class GravityBody : MonoBehaviour {
             Quaternion targetRotation = Quaternion.FromToRotation(localUp, gravityUp);
 		    targetRotation *= transform.rotation;
 			transform.rotation = Quaternion.Slerp(transform.rotation,  targetRotation, 10f * 0.01f);
-            Vector3 localForward = transform.forward;
         }
 	}
 }

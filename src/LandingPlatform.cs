@@ -37,7 +37,6 @@ public class LandingPlatform : MonoBehaviour {
         // tickLander reads targetLander, so this must run before any loading starts.
         targetLander  = Lander.Instance;
         minimapCamera = GameObject.Find("MinimapCamera").GetComponent<Camera>();
-        UICamera cam = UICamera.FindCameraForLayer(labelPrefab.layer);
 
 		// This pad owns the minimap label and destroys it in OnDestroy.
 		minimapLabel = Instantiate(labelPrefab) as GameObject;
