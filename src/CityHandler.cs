@@ -41,7 +41,7 @@ public class CityHandler : MonoBehaviour {
 	/// </summary>
 	public void destroyCity(){
 		for(int i=0; i < objectsToDestroy.Length; i++){
-			float steggerTime = Random.RandomRange(.5f, 1.5f);
+			float staggerTime = Random.RandomRange(.5f, 1.5f);
 	
 			TimedDestruction td = objectsToDestroy[i].GetComponent<TimedDestruction>();
 
@@ -51,7 +51,7 @@ public class CityHandler : MonoBehaviour {
 			}
 			td.explosionPrefab = explosionPrefab;
 			td.remainsPrefab = remainsPrefab;
-			td.countDown = steggerTime;
+			td.countDown = staggerTime;
 			td.isRunning=true;
 		}
 
@@ -202,9 +202,9 @@ public class CityHandler : MonoBehaviour {
 			t.localRotation = Quaternion.identity;
 			t.localScale = Vector3.one;
 			
-			UnitHUD huh = o.GetComponent<UnitHUD>();
-			if(huh!=null)
-				huh.target = this.transform;
+			UnitHUD unitHud = o.GetComponent<UnitHUD>();
+			if(unitHud!=null)
+				unitHud.target = this.transform;
 			
 			return o;
 		}
