@@ -2,9 +2,6 @@ using UnityEngine;
 
 public class CollisionBroadcaster : MonoBehaviour {
 
-	public CollisionBroadcaster(){
-	}
-
 	public void OnCollisionEnter(Collision collision){
 		Debug.Log("COLLLIDE ENTER");
 		// This goes up the hierarchy, so a parent's script can handle collisions on a child

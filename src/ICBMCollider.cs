@@ -24,7 +24,7 @@ public class ICBMCollider : MonoBehaviour {
 		this.renderer.enabled = false;
 	}
 	public void enableMissile(){
-		this. renderer.enabled = true;
+		this.renderer.enabled = true;
 	}
 
 	public void Start(){
