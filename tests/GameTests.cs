@@ -20,6 +20,11 @@ public static class Game {
 }
 
 public class JobTests {
+	// One frame with no keys, so keys that the test before held are not still down.
+	public JobTests() {
+		Engine.Frame();
+	}
+
 	static readonly string[] toCityA = { "up 1", "up+right 0.5", "up 1", "left 0.5", "- 7" };
 
 	static CityHandler city(string name) {
@@ -136,6 +141,10 @@ public class JobTests {
 
 // The rules that the jobs rest on.
 public class RuleTests {
+	public RuleTests() {
+		Engine.Frame();
+	}
+
 	[Fact]
 	public void CityCapsFoodAndFloorsPopulation() {
 		Level.Load();
