@@ -5,7 +5,7 @@ using Xunit;
 // The engine's state is shared, so the tests run one at a time.
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-// Each job through the level as the start builds it, with keys.
+// Playing the level as the start builds it, with keys.
 public static class Game {
 	public static void play(params string[] lines) {
 		foreach(string line in lines)
@@ -19,9 +19,9 @@ public static class Game {
 	}
 }
 
-public class JobTests {
+public class PlayTests {
 	// One frame with no keys, so keys that the test before held are not still down.
-	public JobTests() {
+	public PlayTests() {
 		Engine.Frame();
 	}
 
@@ -139,7 +139,7 @@ public class JobTests {
 	}
 }
 
-// The rules that the jobs rest on.
+// The rules that play rests on.
 public class RuleTests {
 	public RuleTests() {
 		Engine.Frame();
