@@ -19,12 +19,14 @@ public static class Game {
 	}
 }
 
-public class PlayTests {
-	// One frame with no keys, so keys that the test before held are not still down.
-	public PlayTests() {
+// Each test starts with one frame with no keys, so keys that the test before held are not still down.
+public abstract class GameTest {
+	protected GameTest() {
 		Engine.Frame();
 	}
+}
 
+public class PlayTests : GameTest {
 	static readonly string[] toCityA = { "up 1", "up+right 0.5", "up 1", "left 0.5", "- 7" };
 
 	static CityHandler city(string name) {
@@ -140,11 +142,7 @@ public class PlayTests {
 }
 
 // The rules that play rests on.
-public class RuleTests {
-	public RuleTests() {
-		Engine.Frame();
-	}
-
+public class RuleTests : GameTest {
 	[Fact]
 	public void CityCapsFoodAndFloorsPopulation() {
 		Level.Load();
